@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using System.Xml.Linq;
 using Microsoft.Office.Interop.OneNote;
 using QuickNote.Properties;
+using Application = Microsoft.Office.Interop.OneNote.Application;
 using Clipboard = System.Windows.Forms.Clipboard;
 
 namespace QuickNote
@@ -121,14 +122,15 @@ namespace QuickNote
 
         private static void CreateQuickNote()
         {          
-            // InboxId runs its full lookup on every read, and reading it can also set
-            // _notebookName and _sectionName.
-            OneNoteApp.CreateNewPage(InboxId, out _pageId);
+            // InboxId runs its full lookup on every read and can set _notebookName and
+            // _sectionName, so it is read once.
+            var inboxId = InboxId;
+            OneNoteApp.CreateNewPage(inboxId, out _pageId);
           
             var xml = string.Empty;
             // Re-reads the section's pages to confirm the new page exists before writing content
             // to it.
-            OneNoteApp.GetHierarchy(InboxId, HierarchyScope.hsPages, out xml);
+            OneNoteApp.GetHierarchy(inboxId, HierarchyScope.hsPages, out xml);
             Clipboard.SetText(xml);
             var xDocument = XDocument.Parse(xml);
 
@@ -380,13 +382,11 @@ COMMAND SWITCHES:
                 }
             }
 
-            // Length is checked before trimming, so text that is only whitespace can pass this
-            // check.
+            _noteText = _noteText.Trim();
             if (_noteText.Length == 0)
                 Abort("Note is empty!");
             else
             {
-                _noteText = _noteText.Trim();
                 // Capitalises the first character only; the rest of the text keeps its case.
                 _noteText = char.ToUpper(_noteText[0]) + _noteText.Substring(1);
             }
