@@ -69,8 +69,7 @@ public class QuickNoteTests : IDisposable
     public void DisplayLeavesNewPageViewed()
     {
         Run("Note created in Unfiled notes", "/display", "buy", "milk");
-        var viewed = XDocument.Load(_notebooks).Descendants().Single(e => e.Attribute("isCurrentlyViewed") != null);
-        Assert.Equal("Buy milk", (string)viewed.Attribute("name")!);
+        Assert.Equal("Buy milk", (string)Viewed().Attribute("name")!);
     }
 
     [Theory]
@@ -79,8 +78,7 @@ public class QuickNoteTests : IDisposable
     public void GoMarksBroadestMatch(string text, string id)
     {
         Run(null, "/go", text);
-        var viewed = XDocument.Load(_notebooks).Descendants().Single(e => e.Attribute("isCurrentlyViewed") != null);
-        Assert.Equal(id, (string)viewed.Attribute("ID")!);
+        Assert.Equal(id, (string)Viewed().Attribute("ID")!);
     }
 
     [Fact]
@@ -103,6 +101,9 @@ public class QuickNoteTests : IDisposable
 
     private XElement Section(string name) =>
         XDocument.Load(_notebooks).Descendants(One + "Section").Single(s => (string)s.Attribute("name")! == name);
+
+    private XElement Viewed() =>
+        XDocument.Load(_notebooks).Descendants().Single(e => e.Attribute("isCurrentlyViewed") != null);
 
     private static void AssertPage(XElement section, string text)
     {
