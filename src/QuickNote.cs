@@ -131,7 +131,6 @@ namespace QuickNote
             // Re-reads the section's pages to confirm the new page exists before writing content
             // to it.
             OneNoteApp.GetHierarchy(inboxId, HierarchyScope.hsPages, out xml);
-            Clipboard.SetText(xml);
             var xDocument = XDocument.Parse(xml);
 
             if (xDocument.Root != null)

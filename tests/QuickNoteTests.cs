@@ -24,11 +24,18 @@ public class QuickNoteTests : IDisposable
 
     public void Dispose() => Directory.Delete(_home, true);
 
+    // What the user had on the clipboard stays there.
     [Fact]
     public void NoteGoesToUnfiledNotes()
     {
+        File.WriteAllText(Path.Combine(_home, "clipboard"), "keep me");
+        using var clipboard = Process.Start(new ProcessStartInfo("xclip", new[] { "-quiet", "-selection", "clipboard", Path.Combine(_home, "clipboard") })
+            { RedirectStandardOutput = true, RedirectStandardError = true })!;
         Run("Note created in Unfiled notes", "buy", "milk");
         AssertPage(Section("Unfiled Notes"), "Buy milk");
+        Assert.Equal("keep me", Output("xclip", "-o", "-selection", "clipboard"));
+        clipboard.Kill();
+        clipboard.WaitForExit();
     }
 
     [Fact]
@@ -134,18 +141,18 @@ public class QuickNoteTests : IDisposable
             for (var i = 0; i < 150 && window == string.Empty && !process.HasExited; i++)
             {
                 Thread.Sleep(200);
-                window = Xdotool("search", "--onlyvisible", "--name", "^" + title + "$").Split('\n')[0];
+                window = Output("xdotool", "search", "--onlyvisible", "--name", "^" + title + "$").Split('\n')[0];
             }
             if (window == string.Empty && !process.HasExited) process.Kill();
             Assert.True(window != string.Empty, "No window titled " + title);
-            Xdotool("key", "--window", window, "Return");
+            Output("xdotool", "key", "--window", window, "Return");
         }
         Assert.True(process.WaitForExit(30000), "QuickNote did not end");
     }
 
-    private static string Xdotool(params string[] args)
+    private static string Output(string program, params string[] args)
     {
-        using var process = Process.Start(new ProcessStartInfo("xdotool", args) { RedirectStandardOutput = true, RedirectStandardError = true })!;
+        using var process = Process.Start(new ProcessStartInfo(program, args) { RedirectStandardOutput = true, RedirectStandardError = true })!;
         var output = process.StandardOutput.ReadToEnd().Trim();
         process.WaitForExit();
         return output;
