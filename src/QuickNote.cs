@@ -7,7 +7,6 @@ using System.Xml.Linq;
 using Microsoft.Office.Interop.OneNote;
 using QuickNote.Properties;
 using Application = Microsoft.Office.Interop.OneNote.Application;
-using Clipboard = System.Windows.Forms.Clipboard;
 
 namespace QuickNote
 {
