@@ -44,11 +44,11 @@ namespace QuickNote
 
         private static void NavigateTo(string partialOneNoteObjectName)
         {
-            var oneNoteObjectName = GetObjectIdFromPartialName(partialOneNoteObjectName);
+            var oneNoteObjectId = GetObjectIdFromPartialName(partialOneNoteObjectName);
            
-           if (!string.IsNullOrEmpty(oneNoteObjectName))
+           if (!string.IsNullOrEmpty(oneNoteObjectId))
             {
-                OneNoteApp.NavigateTo(oneNoteObjectName);
+                OneNoteApp.NavigateTo(oneNoteObjectId);
                 SetForegroundWindow(OneNoteApp.Windows.CurrentWindow.WindowHandle);
             }
             else
@@ -64,7 +64,7 @@ namespace QuickNote
         /// </summary>
         private static string GetObjectIdFromPartialName(string name)
         {
-            var oneNoteObjectName = string.Empty;
+            var oneNoteObjectId = string.Empty;
             try
             {
                 var currentHierarchy = string.Empty;
@@ -85,7 +85,7 @@ namespace QuickNote
                                 where n.Attribute("name").Value.ToLower().Contains(name.ToLower())
                              select n).FirstOrDefault();
 
-                    if (page != null) oneNoteObjectName = page.Attribute("ID").Value;
+                    if (page != null) oneNoteObjectId = page.Attribute("ID").Value;
 
                     var sectionNodes =
                        from node in xml.Descendants(ns + "Section")
@@ -95,7 +95,7 @@ namespace QuickNote
                                    where n.Attribute("name").Value.ToLower().Contains(name.ToLower())
                                    select n).FirstOrDefault();
 
-                    if (section != null) oneNoteObjectName = section.Attribute("ID").Value;
+                    if (section != null) oneNoteObjectId = section.Attribute("ID").Value;
 
                     var notebookNodes =
                        from node in xml.Descendants(ns + "Notebook")
@@ -108,7 +108,7 @@ namespace QuickNote
                     // Checked last on purpose, so a notebook match overrides a section match,
                     // which overrides a page match; the result is the broadest object whose name
                     // contains the text, compared case-insensitively.
-                    if (notebook != null) oneNoteObjectName = notebook.Attribute("ID").Value;
+                    if (notebook != null) oneNoteObjectId = notebook.Attribute("ID").Value;
 
                 }
             }
@@ -116,7 +116,7 @@ namespace QuickNote
             {
                 MessageBox.Show(ex.Message);
             }
-            return oneNoteObjectName;
+            return oneNoteObjectId;
         }
 
         private static void CreateQuickNote()
