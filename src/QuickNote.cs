@@ -216,26 +216,23 @@ namespace QuickNote
 
                                 foreach (var notebookNode in notebookNodes)
                                 {
-
-                                    var notebookNodeInner = notebookNode;
                                     // Configured names are compared case-sensitively, while the
                                     // command-line section name below is not.
-                                    if (notebookNodeInner.Attribute("name").Value == Settings.Default.Notebook)
+                                    if (notebookNode.Attribute("name").Value == Settings.Default.Notebook)
                                     { 
                                         var sectionNodes =
-                                            from node in notebookNodeInner.Descendants(ns + "Section")
+                                            from node in notebookNode.Descendants(ns + "Section")
                                             select node;
 
                                         // There is no break here, so if several sections have the
                                         // configured name, the last one in the notebook wins.
                                         foreach (var sectionNode in sectionNodes)
                                         {
-                                            var sectionNodeInner = sectionNode;
-                                            if (sectionNodeInner.Attribute("name").Value == Settings.Default.Section)
+                                            if (sectionNode.Attribute("name").Value == Settings.Default.Section)
                                             {
-                                                destinationId = sectionNodeInner.Attribute("ID").Value;
-                                                _notebookName = notebookNodeInner.Attribute("name").Value;
-                                                _sectionName = sectionNodeInner.Attribute("name").Value;
+                                                destinationId = sectionNode.Attribute("ID").Value;
+                                                _notebookName = notebookNode.Attribute("name").Value;
+                                                _sectionName = sectionNode.Attribute("name").Value;
                                             }
                                         }
                                     }
@@ -250,22 +247,20 @@ namespace QuickNote
 
                             foreach (var notebookNode in notebookNodes)
                             {
-                                var notebookNodeInner = notebookNode;
                                 var sectionNodes =
-                                    from node in notebookNodeInner.Descendants(ns + "Section")
+                                    from node in notebookNode.Descendants(ns + "Section")
                                     select node;
 
                                 foreach (var sectionNode in sectionNodes)
                                 {
-                                    var sectionNodeInner = sectionNode;
                                     // The first case-insensitive match across all notebooks wins;
                                     // the name is then replaced with its stored spelling for the
                                     // feedback message.
-                                    if (sectionNodeInner.Attribute("name").Value.ToLower() == _sectionName.ToLower())
+                                    if (sectionNode.Attribute("name").Value.ToLower() == _sectionName.ToLower())
                                     {
-                                        destinationId = sectionNodeInner.Attribute("ID").Value;
-                                        _notebookName = notebookNodeInner.Attribute("name").Value;
-                                        _sectionName = sectionNodeInner.Attribute("name").Value;
+                                        destinationId = sectionNode.Attribute("ID").Value;
+                                        _notebookName = notebookNode.Attribute("name").Value;
+                                        _sectionName = sectionNode.Attribute("name").Value;
                                         break;
                                     }
                                 }
